@@ -107,11 +107,11 @@ static void utf16(const char *s, uint16_t *o)
     *o = 0;
 }
 
-/* A pad.txt value: the rest of the line that starts with word, or NULL. */
+/* A pad.txt value of an open device: the rest of the line that starts with word, or NULL. */
 static const char *pad_value(device *d, const char *word)
 {
     size_t n = strlen(word);
-    for (char *l = d->pad; l < d->end; l += strlen(l) + 1)
+    for (char *l = d ? d->pad : NULL; l && l < d->end; l += strlen(l) + 1)
         if (!strncmp(l, word, n) && l[n] == ' ') return l + n + 1;
     return NULL;
 }
@@ -411,8 +411,7 @@ static char *ink_point_time(int id, int index)
 static int get_device_info(int id, int index, void *out)
 {
     static const char *const words[] = { "", "status", "x", "y", "pressure", "vendor", "product", "driver" };
-    device *d = open_device(id);
-    const char *value = d && index >= HW_GET_STATUS && index <= HW_GET_DRV_VER ? pad_value(d, words[index]) : NULL;
+    const char *value = index >= HW_GET_STATUS && index <= HW_GET_DRV_VER ? pad_value(open_device(id), words[index]) : NULL;
     axis *range = out;
     if (!value) return -1;
     if (index == HW_GET_STATUS) *(intptr_t *)out = atol(value);
@@ -424,8 +423,7 @@ static int get_device_info(int id, int index, void *out)
 /* A pad.txt value, at most length characters of it, into out. */
 static int copy_value(int id, const char *word, char *out, int length)
 {
-    device *d = open_device(id);
-    const char *value = d ? pad_value(d, word) : NULL;
+    const char *value = pad_value(open_device(id), word);
     if (!value) return -1;
     snprintf(out, length + 1, "%s", value);
     return 0;
@@ -433,8 +431,7 @@ static int copy_value(int id, const char *word, char *out, int length)
 
 static int get_pen_id(int id, char *buffer, unsigned buffer_length, unsigned *id_length)
 {
-    device *d = open_device(id);
-    const char *value = d ? pad_value(d, "pen") : NULL;
+    const char *value = pad_value(open_device(id), "pen");
     if (!value) return -1;
     *id_length = strlen(value);
     if (*id_length >= buffer_length) return -1;
@@ -446,7 +443,7 @@ static int get_pen_id(int id, char *buffer, unsigned buffer_length, unsigned *id
 static int display_version(int id, int show)
 {
     device *d = open_device(id);
-    const char *version = d ? pad_value(d, "version") : NULL;
+    const char *version = pad_value(d, "version");
     if (!d || (show && !version)) return -1;
     return write_file(pad_file("screen.txt"), show ? version : "", show ? strlen(version) : 0);
 }
