@@ -363,19 +363,13 @@ static int base64_decode(int id, unsigned format, const uint16_t *encoded, const
     char *s = utf8(encoded), *text = base64_text(s);
     packets list = { 0 };
     packet p;
-    for (char *line = text, *next; line; line = next) {
+    int ok = text != NULL;
+    for (char *line = text, *next; ok && line; line = next) {
         if ((next = strchr(line, '\n'))) *next++ = 0;
-        if (!*line) continue;
-        if (!parse_packet(line, &p)) {
-            clear_packets(&list);
-            free(text), text = NULL;
-            break;
-        }
-        add_packet(&list, &p);
+        if (*line && (ok = parse_packet(line, &p))) add_packet(&list, &p);
     }
-    free(s);
-    if (!text) return -1;
-    free(text);
+    free(s), free(text);
+    if (!ok) return clear_packets(&list), -1;
     clear_packets(&d->decoded);
     d->decoded = list;
     return save_drawing(d, &d->decoded, format, save_file, 0);
