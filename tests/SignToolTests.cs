@@ -11,7 +11,7 @@ namespace LanbeVex.Tests
     using static LanbeVex.ImportDll;
 
     /// <summary>
-    /// The jobs of ImportDll against the stand-in in stubs/, each through every family that declares
+    /// The calls of ImportDll against the stand-in in stubs/, each through every family that declares
     /// it. The tests share the stand-in's state and the current folder, so they stay in this one
     /// class, which xunit runs one test at a time.
     /// </summary>
