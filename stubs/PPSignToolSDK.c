@@ -57,7 +57,7 @@ static char *read_file(const char *path, long *length)
     *length = ftell(f);
     rewind(f);
     char *data = malloc(*length + 1);
-    *length = (long)fread(data, 1, *length, f);
+    *length = fread(data, 1, *length, f);
     data[*length] = 0;
     fclose(f);
     return data;
